@@ -14,6 +14,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Assets.Scripts.UI;
+using LitTool = LitFramework.LitTool;
 
 namespace Assets.Scripts.UI
 {
@@ -205,7 +206,7 @@ namespace Assets.Scripts.UI
 			var topcard = UIStoreModel.Instance.GetCurrentTopCard();
 			//翻最后一张牌带有高级卡
 			var target = RandomHelper.RandomArray(exCom_StoreCardArray.Where(x => !x.opened && !x.tips).ToList());
-			target.DoRotate(changeSprite: true, checkModel: true, topcard);
+			target.DoRotate(true, true, topcard);
 
 			yield return _sleep;
 			// Keeps flipping until every card is open; the first flip above already removed one

@@ -1,0 +1,5 @@
+public enum BezierTP
+{
+    Cubic,
+    Quadratic,
+}
