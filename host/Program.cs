@@ -13,7 +13,6 @@ using System.Linq;
 using GestureModel;
 using LitFramework;
 using LitFramework.HotFix;
-using LitFramework.InputSystem;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -105,10 +104,6 @@ public static class Program
         else if (!button.enabled || !button.interactable)
         {
             Console.WriteLine(path + " is not interactable");
-        }
-        else if (!InputControlManager.Instance.IsEnable)
-        {
-            Console.WriteLine("input is off");
         }
         else
         {

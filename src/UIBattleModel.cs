@@ -124,14 +124,14 @@ public class UIBattleModel : Singleton<UIBattleModel>, IManager
     }
 
     /// <summary>
-    /// The round carried by the Finish message is the winner. Self means the player won.
+    /// The player wins with more cards taken than the enemy, as the result screen shows it.
     /// </summary>
     private void OnFinishBattle(MsgArgs obj)
     {
         //这里用于记录战斗结果
         _currentRound = obj.Get<RoundTP>(0);
 
-        _result.isWin = _currentRound == RoundTP.Self;
+        _result.isWin = MyScore > EnemeyScore;
 
         // Progress only advances on a win and stops at the number of enemy configs. That keeps it
         // a valid key for Configs.EnemyConfigDict in CurrentBattleLevelInfo.

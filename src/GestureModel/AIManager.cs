@@ -33,11 +33,10 @@ namespace GestureModel
                 {
                     tmp += item.Value;
                 }
-                // Unity's integer Range excludes its upper bound, so the roll is 0..tmp inclusive,
-                // one more value than the weight total. With the <= test the first entry gets
-                // Value+1 chances. For weights {1:3, 2:1}, tmp is 4; rolls 0..3 pick 1 and roll 4
-                // picks 2.
-                int tmpRandom = UnityEngine.Random.Range(0, tmp + 1);
+                // Unity's integer Range excludes its upper bound, so the roll is 1..tmp, one value
+                // per unit of weight. With the <= test each entry gets Value chances. For weights
+                // {1:3, 2:1}, tmp is 4; rolls 1..3 pick 1 and roll 4 picks 2.
+                int tmpRandom = UnityEngine.Random.Range(1, tmp + 1);
                 tmp = 0;
                 int resultNum = 0;
                 foreach (var item in GestureModelManager.Instance.CurEnemyConfig.AIRandom)

@@ -1,15 +1,22 @@
 using System.Collections.Generic;
 using ILRBaseModel.Singleton;
+using LitFramework;
+using UnityEngine;
 
 namespace GestureModel
 {
     /// <summary>
-    /// The slap-card battle mode: keeps the battle data, whose turn it is, and installs the battle.
+    /// The slap-card battle mode: keeps the battle data and whose turn it is, lays out the battle
+    /// table and its managers, and passes the turn.
     /// </summary>
     public class GestureModelManager : Singleton<GestureModelManager>, IGameManager
     {
+        private const string BATTLE_GROUND = "Prefabs/Scene/GestureModelYangHua/BattleGround";
+        private const string BATTLE_UI = "Prefabs/UI/Battle/Canvas_Battle";
+
         private List<YangHuaAttr> _selfYangHuaAttrs;
         private List<YangHuaAttr> _enemyYangHuaAttrs;
+        private GameObject _battleGround;
 
         /// <summary>
         /// The enemy being fought; its AIRandom drives the AI.
@@ -41,12 +48,31 @@ namespace GestureModel
             return _enemyYangHuaAttrs;
         }
 
+        /// <summary>
+        /// Draws the side that starts, lays out the table, installs the card, AI and touch managers,
+        /// shows the battle screen and reports the scene loaded, which starts dealing the cards.
+        /// </summary>
         public void Install()
         {
+            SetRound(Random.Range(0, 2) == 0 ? RoundTP.Self : RoundTP.Enemy);
+            _battleGround = RsLoadManager.Instance.Get(BATTLE_GROUND);
+            LitFramework.Singleton.SingletonMono<CameraController>.Instance.sCamera = _battleGround.GetComponentInChildren<Camera>();
+            BattleYangHuaManager.Instance.Install();
+            AIManager.Instance.Install();
+            TouchScreenManager.Instance.Install();
+            LitFramework.Singleton.Singleton<MsgManager>.Instance.Register<BattleMsg>(BattleMsg.FristRoundEnd, OnFristRoundEnd);
+            UIManager.Instance.Show(BATTLE_UI);
+            LitFramework.Singleton.Singleton<MsgManager>.Instance.Broadcast<BattleMsg>(BattleMsg.SceneLoadEnd);
         }
 
         public void Uninstall()
         {
+            LitFramework.Singleton.Singleton<MsgManager>.Instance.UnRegister<BattleMsg>(BattleMsg.FristRoundEnd, OnFristRoundEnd);
+            UIManager.Instance.Close(BATTLE_UI);
+            TouchScreenManager.Instance.Uninstall();
+            AIManager.Instance.Uninstall();
+            BattleYangHuaManager.Instance.Uninstall();
+            RsLoadManagerSystem.Destroy(_battleGround);
         }
 
         /// <summary>
@@ -54,6 +80,8 @@ namespace GestureModel
         /// </summary>
         public void ChangeRound()
         {
+            SetRound(CurRound == RoundTP.Self ? RoundTP.Enemy : RoundTP.Self);
+            BroadcastRound();
         }
 
         /// <summary>
@@ -61,6 +89,27 @@ namespace GestureModel
         /// </summary>
         public void RestartBattle()
         {
+            Uninstall();
+            Install();
+        }
+
+        /// <summary>
+        /// The starting draw has been shown: the first round begins.
+        /// </summary>
+        private void OnFristRoundEnd(MsgArgs msgArgs)
+        {
+            BroadcastRound();
+        }
+
+        private void SetRound(RoundTP round)
+        {
+            CurRound = round;
+            SGameManager.Instance.CurRound = round;
+        }
+
+        private void BroadcastRound()
+        {
+            LitFramework.Singleton.Singleton<MsgManager>.Instance.Broadcast<BattleMsg>(BattleMsg.ChangeRound, new MsgArgs(CurRound));
         }
     }
 }

@@ -137,6 +137,7 @@ namespace Assets.Scripts.UI
             // handlers are added again on each enable.
             GameDriver.Instance.UpdateEventHandler += OnUpdate;
             MsgManager.Instance.Register<BattleMsg>(BattleMsg.SceneLoadEnd, OnPlayCurrentTarget);
+            MsgManager.Instance.Register<SkillBattleMsg>(SkillBattleMsg.WaitDragScreen, OnWaitDragScreen);
             TouchScreenManager.Instance.MoveCallBack += OnTouchMove;
             TouchScreenManager.Instance.StartCallBack += OnStartMove;
             TouchScreenManager.Instance.EndCallBack += OnEndMove;
@@ -148,6 +149,7 @@ namespace Assets.Scripts.UI
             _uiBattleModel = null;
             GameDriver.Instance.UpdateEventHandler -= OnUpdate;
             MsgManager.Instance.UnRegister<BattleMsg>(BattleMsg.SceneLoadEnd, OnPlayCurrentTarget);
+            MsgManager.Instance.UnRegister<SkillBattleMsg>(SkillBattleMsg.WaitDragScreen, OnWaitDragScreen);
             TouchScreenManager.Instance.MoveCallBack -= OnTouchMove;
             TouchScreenManager.Instance.StartCallBack -= OnStartMove;
             TouchScreenManager.Instance.EndCallBack -= OnEndMove;

@@ -27,8 +27,8 @@ namespace Assets.Scripts.UI
             Time.timeScale = 0;
 
             TouchScreenManager.Instance.Freeze = true;
-            // Input control is turned off here but OnClose does not turn it back on; only touch
-            // freeze and time scale are restored.
+            // Input control is turned off here and turned back on in OnClose, with touch freeze
+            // and time scale.
             LitFramework.Singleton.SingletonMono<InputControlManager>.Instance.IsEnable = false;
             DataModel.Instance.HadSeenHelp = true;
         }
@@ -38,6 +38,7 @@ namespace Assets.Scripts.UI
             Time.timeScale = 1;
 
             TouchScreenManager.Instance.Freeze = false;
+            LitFramework.Singleton.SingletonMono<InputControlManager>.Instance.IsEnable = true;
         }
 
         void OnClickExit()
