@@ -159,7 +159,7 @@ public class UIMainModel : Singleton<UIMainModel>, IManager
         // Only whole intervals count. For example, with an interval of 60 and 150 seconds elapsed,
         // 2 intervals are added. Saving again afterwards resets the timer, so the leftover 30
         // seconds are dropped.
-        if (valueTs > _countTimeInterval)
+        if (valueTs >= _countTimeInterval)
         {
             CalculateRestoreCoin(Mathf.FloorToInt(valueTs / _countTimeInterval));
             BaseFuncDataManager<FuncRecordManager>.Instance.SaveOneOpenFunc(FUNC_RESOTRED, -2);

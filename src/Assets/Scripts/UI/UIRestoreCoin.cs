@@ -86,16 +86,16 @@ namespace Assets.Scripts.UI
                 return;
             }
 
-            // The next level's entry supplies the next speed and the unlock condition.
+            // The next level's entry supplies the next speed.
             var nextData = Configs.RestoreCoinConfigDict[curUpgradeLevel + 1];
             text_NextSpeed.text = nextData.Speed.ToString();
             // The price shown is taken from the current level's entry, not the next one.
             text_Cost.text = curData.Price.ToString();
 
-            // Upgrade unlocks only when battle progress is strictly greater than the next level's
+            // Upgrade unlocks only when battle progress is strictly greater than the current level's
             // condition. With a condition of 10, progress 10 keeps the button disabled and red,
             // and progress 11 enables it.
-            if (DataModel.Instance.CurrentBattleProcess <= nextData.Condition)
+            if (DataModel.Instance.CurrentBattleProcess <= curData.Condition)
             {
                 button_Upgrade.SetEnable(false);
                 text_NextSpeed.color = text_Cost.color = Color.red;
