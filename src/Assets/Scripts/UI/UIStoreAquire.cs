@@ -94,9 +94,9 @@ namespace Assets.Scripts.UI
         /// </summary>
         void OnClickBuy()
         {
+            UIManager.Instance.Close(AssetsName);
             ILRBaseModel.Singleton.Singleton<UIStoreModel>.Instance.CommonYesHandler?.Invoke();
             ILRBaseModel.Singleton.Singleton<UIStoreModel>.Instance.CommonYesHandler = null;
-            UIManager.Instance.Close(AssetsName);
         }
 
         /// <summary>
