@@ -441,7 +441,7 @@ public class UIBattleModel : Singleton<UIBattleModel>, IManager
         {
             for (int i = 0; i < result.Count(); i++)
             {
-                _currentUsedCard.Add(CardInfoModelSystem.Set(ObjectPool<CardInfoModel>.Get(), Configs.YangHuaConfigDict[result.ElementAt(i).cardID], result.ElementAt(i).cardLevel, result.ElementAt(i).isSelect));
+                _currentUsedCard.Add(AccountManager.Instance.GetAllCardsPlayerHad(false)[AccountManager.Instance.LocalData.AllCardsGotList.IndexOf(result.ElementAt(i))]);
             }
         }
         else
