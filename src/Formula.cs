@@ -589,7 +589,8 @@ public static class Formula
                 }
                 else
                 {
-                    if (list[i][0] != '零')
+                    // A middle group is left out only when it is all zeros (a lone 零).
+                    if (list[i].Length > 1 || list[i][0] != '零')
                     {
                         // Group units start right after 千 in the unit string. With two groups the
                         // first gets 万; with three, the first two get 亿 and 万.

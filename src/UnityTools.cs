@@ -63,7 +63,7 @@ public class UnityTools
 	public static float MagintudeSqr2D_XY(Vector3 a, Vector3 b)
 	{
 		return (b.x - a.x) * (b.x- a.x) +
-			(b.z- a.z) * (b.z- a.z);
+			(b.y- a.y) * (b.y- a.y);
 	}
 
 	public static Vector2 RandomBoundsPos(Bounds aBound)
