@@ -54,28 +54,11 @@ namespace LitFramework.Singleton
 
 namespace ILRBaseModel.Singleton
 {
-    public class Singleton<T> where T : class, new()
+    /// <summary>
+    /// The hot-fix layer's singleton: the same as LitFramework's.
+    /// </summary>
+    public class Singleton<T> : LitFramework.Singleton.Singleton<T> where T : class, new()
     {
-        private static T _instance;
-
-        public static T Instance
-        {
-            get
-            {
-                if (_instance == null)
-                {
-                    _instance = new T();
-                    Engine.Resetting += Drop;
-                }
-                return _instance;
-            }
-        }
-
-        private static void Drop()
-        {
-            Engine.Resetting -= Drop;
-            _instance = null;
-        }
     }
 }
 
