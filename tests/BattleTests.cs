@@ -93,7 +93,11 @@ public class BattleTests
     [Fact]
     public void AWholeBattleIsWonAndTheMenuShowsTheProgressSaved()
     {
-        StartBattle(2);
+        TestGame.Start(2);
+        TestGame.Tap("Button_StartBattle");
+        TestGame.Tap("Canvas_Bet/Button_Raise");
+        TestGame.Tap("Canvas_Bet/Button_Raise");
+        TestGame.Tap("Button_Start");
         PlayToResult(FlipFirstFreeCard);
 
         var model = UIBattleModel.Instance;
@@ -102,6 +106,9 @@ public class BattleTests
         Assert.True(model.MyScore > model.EnemeyScore);
         Assert.True(TestGame.Shown<UIResult>().RootAniTrans.Find("_Container_Success").gameObject.activeSelf);
         Assert.Equal("+50", TestGame.Text<UIResult>("_Container_Common/Text_Reward"));
+        Assert.Equal("加注X3", TestGame.Text<UIResult>("_Container_Common/Text_Bet"));
+        var flags = Enumerable.Range(0, 3).Select(i => TestGame.Shown<UIResult>().RootTrans.GetTheChildNodeComponetScripts<UnityEngine.UI.Image>($"Image_Flag ({i})").enabled);
+        Assert.Equal(new[] { true, true, false }, flags);
         Assert.Equal(2, DataModel.Instance.CurrentBattleProcess);
 
         TestGame.Tap("_Container_Success/Button_SuccessConfirm");
