@@ -7,11 +7,9 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    // Only the eases the game names; eases are stored and ignored (tweens interpolate linearly).
+    // Only the eases the game names; eases are ignored (tweens interpolate linearly).
     public enum Ease
     {
-        Unset,
-        Linear,
         InOutCubic,
         InOutQuint,
         OutExpo,
@@ -83,7 +81,7 @@ namespace DG.Tweening
                 {
                     continue;
                 }
-                t.Step(t.isIndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime);
+                t.Step(Time.deltaTime);
             }
         }
 

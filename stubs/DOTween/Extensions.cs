@@ -96,10 +96,6 @@ namespace DG.Tweening
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         {
-            if (t != null)
-            {
-                t.ease = ease;
-            }
             return t;
         }
 
@@ -117,15 +113,6 @@ namespace DG.Tweening
             if (t != null && !t.started && t.sequenceParent == null)
             {
                 t.delay = delay;
-            }
-            return t;
-        }
-
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
-        {
-            if (t != null)
-            {
-                t.isIndependentUpdate = isIndependentUpdate;
             }
             return t;
         }
@@ -210,16 +197,6 @@ namespace DG.Tweening
                     t.DoKill(complete);
                 }
             }
-        }
-
-        public static bool IsActive(this Tween t)
-        {
-            return t != null && t.active;
-        }
-
-        public static bool IsPlaying(this Tween t)
-        {
-            return t != null && t.active && !t.isComplete;
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for DOTween (Demigiant's tweening library): Tween, Tweener and Sequence. Time runs on
-// Time.deltaTime (Time.unscaledDeltaTime after SetUpdate(true)); values move linearly.
+// Time.deltaTime; values move linearly.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -16,12 +16,10 @@ namespace DG.Tweening
         internal bool started;
         internal bool isComplete;
         internal bool autoKill = true;
-        internal bool isIndependentUpdate;
         internal float delay;
         internal float elapsedDelay;
         internal float duration;
         internal float position;
-        internal Ease ease = Ease.Unset;
         internal Sequence sequenceParent;
         internal int createdFrame;
         internal TweenCallback onStart;

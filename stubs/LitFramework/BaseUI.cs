@@ -54,7 +54,7 @@ namespace LitFramework.HotFix
         public Transform RootAniTrans { get; set; }
         public Canvas RootCanvas { get; set; }
         public Component[] DotAnims { get; set; }
-        public UIType CurrentUIType { get; set; } = new UIType();
+        public UIType CurrentUIType { get; } = new UIType();
         public UIFlag Flag { get; set; }
         public bool UseLowFrame { get; set; }
 

@@ -62,7 +62,7 @@ public static class AnimationManager
         foreach (var anim in anims.OfType<DOTweenAnimation>().Where(a => a.id == id))
         {
             anim.DORestart();
-            longest = Mathf.Max(longest, anim.delay + anim.duration);
+            longest = Mathf.Max(longest, anim.duration);
         }
         if (longest <= 0)
         {

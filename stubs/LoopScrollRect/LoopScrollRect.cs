@@ -54,11 +54,6 @@ namespace UnityEngine.UI
         private readonly List<BaseScrollElement> _cells = new List<BaseScrollElement>();
 
         /// <summary>
-        /// Stand-in only: the index last scrolled to.
-        /// </summary>
-        public int CurrentIndex { get; private set; }
-
-        /// <summary>
         /// Makes one cell per index under the child "Content", named "&lt;view&gt; (&lt;index&gt;)".
         /// </summary>
         public void RefillCells(int offset = 0, bool fillViewRect = false)
@@ -99,7 +94,6 @@ namespace UnityEngine.UI
 
         public void SrollToCell(int index, float speed)
         {
-            CurrentIndex = index;
             ScrollEndHandler?.Invoke();
         }
     }

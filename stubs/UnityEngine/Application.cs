@@ -6,12 +6,6 @@ namespace UnityEngine
 {
     public static class Application
     {
-        // <program folder>/Assets
-        public static string dataPath
-        {
-            get { return Path.Combine(AppContext.BaseDirectory, "Assets"); }
-        }
-
         // The folder named by GAME_SAVE_DIR, else <program folder>/save; created on first use.
         public static string persistentDataPath
         {
@@ -26,11 +20,6 @@ namespace UnityEngine
                 return dir;
             }
         }
-
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
     }
 
     // Log goes to standard output; warnings and errors to standard error.
@@ -39,11 +28,6 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Console.WriteLine(message);
-        }
-
-        public static void LogWarning(object message)
-        {
-            Console.Error.WriteLine("Warning: " + message);
         }
 
         public static void LogError(object message)

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.Component and UnityEngine.Behaviour (Unity engine): a part of a GameObject; lookups forward to the object.
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -15,12 +13,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return m_GameObject == null ? null : m_GameObject.m_Transform; }
-        }
-
-        public string tag
-        {
-            get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
         }
 
         internal override string GetName()
@@ -55,44 +47,14 @@ namespace UnityEngine
             return m_GameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return m_GameObject.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return m_GameObject.GetComponents<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentInChildren(type, includeInactive);
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return m_GameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentsInChildren(type, includeInactive);
-        }
-
         public T GetComponentInParent<T>(bool includeInactive = false)
         {
             return m_GameObject.GetComponentInParent<T>(includeInactive);
-        }
-
-        public Component GetComponentInParent(Type type, bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentInParent(type, includeInactive);
         }
 
         public void SendMessage(string methodName, SendMessageOptions options)

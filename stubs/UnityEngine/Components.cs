@@ -1,6 +1,4 @@
-// Stand-in for UnityEngine.Animator, AnimatorStateInfo, ParticleSystem, Canvas, CanvasGroup, Collider2D, BoxCollider2D, Rigidbody, RigidbodyConstraints and Collision (Unity engine): they hold state; nothing animates, emits or collides.
-using System;
-
+// Stand-in for UnityEngine.Animator, AnimatorStateInfo, ParticleSystem, Canvas, CanvasGroup, Collider2D, BoxCollider2D, Rigidbody and Collision (Unity engine): they hold state; nothing animates, emits or collides.
 namespace UnityEngine
 {
     public class Animator : Behaviour
@@ -8,22 +6,13 @@ namespace UnityEngine
         // Stand-in only: the state last passed to Play ("" before any).
         public string LastPlayedState { get; private set; } = "";
 
-        // Stand-in only: the trigger last passed to SetTrigger ("" before any).
-        public string LastTrigger { get; private set; } = "";
-
         public void Play(string stateName)
-        {
-            LastPlayedState = stateName;
-        }
-
-        public void Play(string stateName, int layer)
         {
             LastPlayedState = stateName;
         }
 
         public void SetTrigger(string name)
         {
-            LastTrigger = name;
         }
 
         // Every state has length 0 here (no clips).
@@ -64,13 +53,10 @@ namespace UnityEngine
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public class Collider2D : Behaviour
     {
-        public Vector2 offset { get; set; }
     }
 
     public sealed class BoxCollider2D : Collider2D
@@ -78,28 +64,10 @@ namespace UnityEngine
         public Vector2 size { get; set; } = Vector2.one;
     }
 
-    [Flags]
-    public enum RigidbodyConstraints
-    {
-        None = 0,
-        FreezePositionX = 2,
-        FreezePositionY = 4,
-        FreezePositionZ = 8,
-        FreezePosition = 14,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezeRotation = 112,
-        FreezeAll = 126,
-    }
-
     // Holds its settings; there is no physics, so it never moves anything.
     public sealed class Rigidbody : Component
     {
         public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public Vector3 velocity { get; set; }
-        public RigidbodyConstraints constraints { get; set; }
     }
 
     // Never raised by the stand-in (no physics); a test may send one with SendMessage.

@@ -412,16 +412,10 @@ namespace UnityEngine
             }
             Coroutine c = new Coroutine();
             c.m_Owner = owner;
-            c.m_Root = routine;
             c.m_Stack.Push(routine);
             s_Coroutines.Add(c);
             Resume(c);
             return c;
-        }
-
-        internal static List<Coroutine> CoroutinesOf(MonoBehaviour owner)
-        {
-            return s_Coroutines.FindAll(c => c.m_Owner == owner && !c.m_Done);
         }
 
         private static void StopInactiveCoroutines()

@@ -169,26 +169,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
-        {
-            List<T> result = new List<T>();
-            foreach (Component c in m_Components)
-            {
-                if (c is T && !c.m_Destroyed)
-                {
-                    result.Add((T)(object)c);
-                }
-            }
-            return result.ToArray();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> result = new List<Component>();
-            CollectOwn(type, result);
-            return result.ToArray();
-        }
-
         private void CollectOwn(Type type, List<Component> result)
         {
             foreach (Component c in m_Components)
@@ -240,13 +220,6 @@ namespace UnityEngine
                 result[i] = (T)(object)found[i];
             }
             return result;
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            List<Component> result = new List<Component>();
-            CollectInChildren(type, includeInactive, result, false);
-            return result.ToArray();
         }
 
         public T GetComponentInParent<T>(bool includeInactive = false)

@@ -24,16 +24,8 @@ namespace UnityEngine
         }
 
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
-        public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
         public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-        public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-        public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
-        public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
-        public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
-        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-        public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
         public static bool operator ==(Color x, Color y)
         {
@@ -51,7 +43,7 @@ namespace UnityEngine
         }
     }
 
-    public struct Rect : IEquatable<Rect>
+    public struct Rect
     {
         private float m_X;
         private float m_Y;
@@ -71,13 +63,8 @@ namespace UnityEngine
         {
         }
 
-        public float x { get { return m_X; } set { m_X = value; } }
-        public float y { get { return m_Y; } set { m_Y = value; } }
-        public float width { get { return m_Width; } set { m_Width = value; } }
-        public float height { get { return m_Height; } set { m_Height = value; } }
-        public Vector2 position { get { return new Vector2(m_X, m_Y); } set { m_X = value.x; m_Y = value.y; } }
-        public Vector2 size { get { return new Vector2(m_Width, m_Height); } set { m_Width = value.x; m_Height = value.y; } }
-        public Vector2 center { get { return new Vector2(m_X + m_Width / 2f, m_Y + m_Height / 2f); } }
+        public float width { get { return m_Width; } }
+        public float height { get { return m_Height; } }
         public float xMin { get { return Math.Min(m_X, m_X + m_Width); } }
         public float xMax { get { return Math.Max(m_X, m_X + m_Width); } }
         public float yMin { get { return Math.Min(m_Y, m_Y + m_Height); } }
@@ -95,26 +82,6 @@ namespace UnityEngine
         {
             return Contains(new Vector2(point.x, point.y));
         }
-
-        public bool Overlaps(Rect other)
-        {
-            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
-        }
-
-        public static bool operator ==(Rect a, Rect b) { return a.Equals(b); }
-        public static bool operator !=(Rect a, Rect b) { return !a.Equals(b); }
-
-        public bool Equals(Rect other)
-        {
-            return m_X.Equals(other.m_X) && m_Y.Equals(other.m_Y) && m_Width.Equals(other.m_Width) && m_Height.Equals(other.m_Height);
-        }
-
-        public override bool Equals(object obj) { return obj is Rect && Equals((Rect)obj); }
-        public override int GetHashCode() { return HashCode.Combine(m_X, m_Y, m_Width, m_Height); }
-        public override string ToString()
-        {
-            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", m_X, m_Y, m_Width, m_Height);
-        }
     }
 
     public struct Bounds
@@ -128,9 +95,6 @@ namespace UnityEngine
             m_Extents = size * 0.5f;
         }
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-        public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
-        public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
         public Vector3 min { get { return m_Center - m_Extents; } }
         public Vector3 max { get { return m_Center + m_Extents; } }
     }

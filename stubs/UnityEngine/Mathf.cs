@@ -8,14 +8,8 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
-        public static readonly float Epsilon = float.Epsilon;
 
         public static float Clamp(float value, float min, float max)
-        {
-            return value < min ? min : (value > max ? max : value);
-        }
-
-        public static int Clamp(int value, int min, int max)
         {
             return value < min ? min : (value > max ? max : value);
         }
@@ -26,34 +20,12 @@ namespace UnityEngine
         }
 
         public static float Min(float a, float b) { return a < b ? a : b; }
-        public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
-        public static int Max(int a, int b) { return a > b ? a : b; }
         public static float Abs(float f) { return Math.Abs(f); }
-        public static int Abs(int value) { return Math.Abs(value); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
         public static float Log(float f, float p) { return (float)Math.Log(f, p); }
-        public static float Sin(float f) { return (float)Math.Sin(f); }
-        public static float Cos(float f) { return (float)Math.Cos(f); }
-        public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-        public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-
-        // Unity rounds halves to even, as Math.Round does.
-        public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
-
-        public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
-
-        public static float Lerp(float a, float b, float t)
-        {
-            return a + (b - a) * Clamp01(t);
-        }
-
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-        }
     }
 
     public static class Random
@@ -84,11 +56,6 @@ namespace UnityEngine
         {
             // NextDouble is below 1, but draws within 2^-25 of it round to 1f, so max can come up.
             return minInclusive + (float)s_Random.NextDouble() * (maxInclusive - minInclusive);
-        }
-
-        public static float value
-        {
-            get { return Range(0f, 1f); }
         }
 
         public static Vector2 insideUnitCircle

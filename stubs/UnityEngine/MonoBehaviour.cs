@@ -23,33 +23,6 @@ namespace UnityEngine
         {
             return Engine.StartCoroutine(this, routine);
         }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.m_Owner == this)
-            {
-                routine.Stop();
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in Engine.CoroutinesOf(this))
-            {
-                if (c.m_Root == routine)
-                {
-                    c.Stop();
-                }
-            }
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in Engine.CoroutinesOf(this))
-            {
-                c.Stop();
-            }
-        }
     }
 
     public class YieldInstruction
@@ -59,7 +32,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Root;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Wait;
         internal int m_WaitFrame;

@@ -78,31 +78,6 @@ namespace UnityEngine
             return (T)Cloner.Instantiate(original, null, false, false, Vector3.zero, Quaternion.identity);
         }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, worldPositionStays, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, null, false, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, false, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Instantiate(original, null, false, false, Vector3.zero, Quaternion.identity);
-        }
-
         // Acts at once (Unity waits for the end of the frame). Destroying a Transform destroys its
         // GameObject. Assets (prefabs, sprites, textures, materials) are left alone, as Unity refuses
         // to destroy assets.
@@ -125,11 +100,6 @@ namespace UnityEngine
             {
                 Engine.DestroyComponent((Component)obj);
             }
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            Destroy(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)

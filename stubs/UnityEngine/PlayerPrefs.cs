@@ -62,32 +62,9 @@ namespace UnityEngine
             return Values.TryGetValue(key, out value) ? value : null;
         }
 
-        public static void SetInt(string key, int value)
-        {
-            Set(key, value);
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, value);
-        }
-
         public static void SetString(string key, string value)
         {
             Set(key, value ?? "");
-        }
-
-        // A key holding another type reads as the default, as in Unity.
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            object v = Get(key);
-            return v is int ? (int)v : defaultValue;
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            object v = Get(key);
-            return v is float ? (float)v : defaultValue;
         }
 
         public static string GetString(string key, string defaultValue = "")
@@ -107,12 +84,6 @@ namespace UnityEngine
             {
                 Save();
             }
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
         }
 
         public static void Save()

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Sprite, Texture, Texture2D, Shader, Material, MaterialPropertyBlock, Renderer, MeshRenderer and SpriteRenderer (Unity engine): values are held, nothing is drawn.
+// Stand-in for UnityEngine.Sprite, Texture, Texture2D, Shader, Material, MaterialPropertyBlock, Renderer and MeshRenderer (Unity engine): values are held, nothing is drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -79,32 +79,11 @@ namespace UnityEngine
             name = shader == null ? "" : shader.name;
         }
 
-        public Material(Material source)
-        {
-            shader = source.shader;
-            name = source.name;
-            m_Colors = new Dictionary<string, Color>(source.m_Colors);
-            m_Keywords = new HashSet<string>(source.m_Keywords);
-        }
-
         public Shader shader { get; set; }
-
-        // The "_Color" property (white until set).
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
 
         public void SetColor(string name, Color value)
         {
             m_Colors[name] = value;
-        }
-
-        public Color GetColor(string name)
-        {
-            Color c;
-            return m_Colors.TryGetValue(name, out c) ? c : Color.white;
         }
 
         public void EnableKeyword(string keyword)
@@ -137,10 +116,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         private Material m_SharedMaterial;
-        private bool m_OwnsMaterial;
         private Dictionary<string, Texture> m_BlockTextures = new Dictionary<string, Texture>();
-
-        public bool enabled { get; set; } = true;
 
         // A renderer starts with a default material, as one placed in a prefab has.
         public Material sharedMaterial
@@ -153,36 +129,6 @@ namespace UnityEngine
                 }
                 return m_SharedMaterial;
             }
-            set
-            {
-                m_SharedMaterial = value;
-                m_OwnsMaterial = false;
-            }
-        }
-
-        // Like Unity: the first read makes this renderer its own copy of the shared material.
-        public Material material
-        {
-            get
-            {
-                if (!m_OwnsMaterial)
-                {
-                    Material copy = new Material(sharedMaterial);
-                    copy.name = sharedMaterial.name + " (Instance)";
-                    m_SharedMaterial = copy;
-                    m_OwnsMaterial = true;
-                }
-                return m_SharedMaterial;
-            }
-            set
-            {
-                sharedMaterial = value;
-            }
-        }
-
-        internal override void ResetForClone()
-        {
-            m_OwnsMaterial = false;
         }
 
         // Copies the values last set with SetPropertyBlock into the block.
@@ -205,11 +151,5 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer
     {
-    }
-
-    public sealed class SpriteRenderer : Renderer
-    {
-        public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 }

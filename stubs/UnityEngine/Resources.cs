@@ -13,11 +13,6 @@ namespace UnityEngine
         }
 
         public string text { get; private set; }
-
-        public override string ToString()
-        {
-            return text;
-        }
     }
 
     public static class Resources
@@ -33,11 +28,6 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object
         {
             return Load(path, typeof(T)) as T;
-        }
-
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
         }
 
         // GameObject from <path>.prefab (a view, see ViewLoader), TextAsset from <path>.csv|.json|.txt,

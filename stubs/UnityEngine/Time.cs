@@ -6,23 +6,11 @@ namespace UnityEngine
     public static class Time
     {
         internal static double s_Time;
-        internal static double s_UnscaledTime;
         internal static double s_Realtime;
         private static float s_TimeScale = 1f;
 
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static int frameCount { get; private set; }
-
-        public static float time
-        {
-            get { return (float)s_Time; }
-        }
-
-        public static float unscaledTime
-        {
-            get { return (float)s_UnscaledTime; }
-        }
 
         public static float realtimeSinceStartup
         {
@@ -38,21 +26,17 @@ namespace UnityEngine
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
             deltaTime = dt * s_TimeScale;
             s_Time += deltaTime;
-            s_UnscaledTime += dt;
             s_Realtime += dt;
         }
 
         internal static void ResetClock()
         {
             s_Time = 0;
-            s_UnscaledTime = 0;
             s_Realtime = 0;
             s_TimeScale = 1f;
             deltaTime = 0f;
-            unscaledDeltaTime = 0f;
             frameCount = 0;
         }
     }

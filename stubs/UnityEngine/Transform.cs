@@ -40,12 +40,6 @@ namespace UnityEngine
             set { m_LocalScale = value; }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return m_LocalRotation.eulerAngles; }
-            set { m_LocalRotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 position
         {
             get { return m_Parent == null ? m_LocalPosition : m_Parent.TransformPoint(m_LocalPosition); }
@@ -58,12 +52,6 @@ namespace UnityEngine
             set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         // The product of the scales up the chain (Unity's approximation for rotated parents too).
         public Vector3 lossyScale
         {
@@ -73,7 +61,6 @@ namespace UnityEngine
         public Vector3 right
         {
             get { return rotation * Vector3.right; }
-            set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
         }
 
         public Vector3 up
@@ -85,7 +72,6 @@ namespace UnityEngine
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
-            set { rotation = Quaternion.LookRotation(value); }
         }
 
         public Vector3 TransformPoint(Vector3 position)
@@ -99,11 +85,6 @@ namespace UnityEngine
             Vector3 p = m_Parent == null ? position : m_Parent.InverseTransformPoint(position);
             p = Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition);
             return Divide(p, m_LocalScale);
-        }
-
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
         }
 
         private static Vector3 Divide(Vector3 v, Vector3 s)
@@ -123,7 +104,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return m_Parent; }
-            set { SetParent(value, true); }
         }
 
         public void SetParent(Transform p)
@@ -165,19 +145,6 @@ namespace UnityEngine
                 m_LocalScale = p == null ? worldScale : Divide(worldScale, p.lossyScale);
             }
             Engine.HierarchyActiveChanged(m_GameObject, wasActive);
-        }
-
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.m_Parent != null)
-                {
-                    t = t.m_Parent;
-                }
-                return t;
-            }
         }
 
         public int childCount
@@ -226,11 +193,6 @@ namespace UnityEngine
             return t;
         }
 
-        public int GetSiblingIndex()
-        {
-            return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
-        }
-
         public void SetSiblingIndex(int index)
         {
             if (m_Parent == null)
@@ -240,11 +202,6 @@ namespace UnityEngine
             List<Transform> list = m_Parent.m_Children;
             list.Remove(this);
             list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
         }
 
         public void SetAsLastSibling()

@@ -20,13 +20,6 @@ namespace UnityEngine.UI
 
     public class CanvasScaler : UIBehaviour
     {
-        public enum ScaleMode
-        {
-            ConstantPixelSize,
-            ScaleWithScreenSize,
-            ConstantPhysicalSize,
-        }
-
         public enum ScreenMatchMode
         {
             MatchWidthOrHeight = 0,
@@ -34,13 +27,11 @@ namespace UnityEngine.UI
             Shrink = 2,
         }
 
-        public ScaleMode uiScaleMode { get; set; } = ScaleMode.ScaleWithScreenSize;
-
         // The game's design size (portrait phone).
         public Vector2 referenceResolution { get; set; } = new Vector2(1080f, 1920f);
 
-        public ScreenMatchMode screenMatchMode { get; set; } = ScreenMatchMode.MatchWidthOrHeight;
+        public ScreenMatchMode screenMatchMode { get; } = ScreenMatchMode.MatchWidthOrHeight;
 
-        public float matchWidthOrHeight { get; set; }
+        public float matchWidthOrHeight { get; }
     }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine.UI
 
         [SerializeField] private Color m_Color = Color.white;
         [SerializeField] private Material m_Material;
-        [SerializeField] private bool m_RaycastTarget = true;
 
         public static Material defaultGraphicMaterial
         {
@@ -35,12 +34,6 @@ namespace UnityEngine.UI
         {
             get { return m_Material != null ? m_Material : defaultGraphicMaterial; }
             set { m_Material = value; }
-        }
-
-        public bool raycastTarget
-        {
-            get { return m_RaycastTarget; }
-            set { m_RaycastTarget = value; }
         }
 
         public RectTransform rectTransform
@@ -72,18 +65,11 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         [SerializeField] private string m_Text = "";
-        [SerializeField] private int m_FontSize = 14;
 
         public virtual string text
         {
             get { return m_Text; }
             set { m_Text = value ?? ""; }
-        }
-
-        public int fontSize
-        {
-            get { return m_FontSize; }
-            set { m_FontSize = value; }
         }
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private Image m_Image;
 
         public bool interactable
         {
@@ -15,11 +14,10 @@ namespace UnityEngine.UI
             set { m_Interactable = value; }
         }
 
-        // The Image on the same object unless another was set (Unity: the target graphic).
+        // The Image on the same object (Unity: the target graphic).
         public Image image
         {
-            get { return m_Image != null ? m_Image : GetComponent<Image>(); }
-            set { m_Image = value; }
+            get { return GetComponent<Image>(); }
         }
     }
 
@@ -34,7 +32,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return m_OnClick; }
-            set { m_OnClick = value; }
         }
     }
 

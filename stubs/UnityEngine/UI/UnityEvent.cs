@@ -22,11 +22,6 @@ namespace UnityEngine.Events
             m_Listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            m_Listeners.Remove(call);
-        }
-
         // Listeners added or removed while it runs take effect from the next Invoke.
         public void Invoke()
         {
