@@ -120,13 +120,7 @@ public class DataModel : ILRBaseModel.Singleton.Singleton<DataModel>
                 {
                     continue;
                 }
-                List<CardInfoModel> gradeList;
-                if (!theme.CardsPool.TryGetValue(card.Grade, out gradeList))
-                {
-                    gradeList = new List<CardInfoModel>();
-                    theme.CardsPool.Add(card.Grade, gradeList);
-                }
-                gradeList.Add(CardInfoModelSystem.Set(ObjectPool<CardInfoModel>.Get(), card, 1, false));
+                theme.CardsPool[card.Grade].Add(CardInfoModelSystem.Set(ObjectPool<CardInfoModel>.Get(), card, 1, false));
             }
 
             ThemeInfoModelSystem.Reset(theme, row);

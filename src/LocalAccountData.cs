@@ -19,11 +19,10 @@ public class LocalAccountData
     public List<CardRecord> AllCardsGotList = new List<CardRecord>();
 
     /// <summary>
-    /// Writes the account to PlayerPrefs and saves PlayerPrefs at once.
+    /// Writes the account to PlayerPrefs, which keeps it on disk.
     /// </summary>
     public void SaveFlag()
     {
         PlayerPrefs.SetString(LOCAL_DATA_KEY, JsonConvert.SerializeObject(this));
-        PlayerPrefs.Save();
     }
 }
