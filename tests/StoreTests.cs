@@ -133,9 +133,16 @@ public class StoreTests
         TestGame.Tap("Container_Buttons/Button_Buy");
         Assert.Null(TestGame.Shown<UIStoreAquire>());
         Assert.Contains(">2<", TestGame.Text<UIStoreMain>("Text_Times"));
+        Assert.Equal(900, DataModel.Instance.Gold);
         Assert.True(Node<UIStoreMain>("Button_ADTips").GetComponent<Button>().interactable);
         drawOut();
         Assert.Equal("确定花费150毛再来2次?", TestGame.Text<UIStoreAquire>("Text_Desc"));
+        TestGame.Tap("Container_Buttons/Button_Buy");
+        Assert.Equal(750, DataModel.Instance.Gold);
+
+        // Offered once more at the same price, the player is short.
+        Model.CurrentThemeBuyTimes = 1;
+        drawOut();
         DataModel.Instance.Gold = 149;
         TestGame.Tap("Container_Buttons/Button_Buy");
         Assert.Equal(UIStoreModel.CommonContentType.LackGold, Model.CommonType);

@@ -292,7 +292,7 @@ namespace Assets.Scripts.UI
 			var theme = UIStoreModel.Instance.CurrentShowTheme();
 			if (DataModel.Instance.Gold >= UIStoreModel.Instance.CurrentBuyPrice())
 			{
-				// Only the price is checked when the dialog opens; the confirm callback adds tries
+				// Only the price is checked when the dialog opens; the confirm callback pays for the tries
 				// without checking gold again.
 				UIStoreModel.Instance.SetCommonContentType(string.Format(CONFIRM_BUY, UIStoreModel.Instance.CurrentBuyPrice(), theme.StoreThemeConfig.ChanceAddNum), UIStoreModel.CommonContentType.BuyConfirm,
 					() => {

@@ -78,6 +78,7 @@ namespace Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models
         public void AddTimes()
         {
             CurrentChooseTime += CurrentShowTheme().StoreThemeConfig.ChanceAddNum;
+            DataModel.Instance.Gold -= CurrentBuyPrice();
             ++CurrentThemeBuyTimes;
             // Each purchase restores the full tips count.
             TipsChangeLeft = CommonData.Instance.DefaultTipsNum;
