@@ -264,11 +264,16 @@ public class BattleTests
         }
         float two = (data.BackNumToIntensity[1] + data.BackNumToIntensity[2]) / 2;
         Vector3 slap = new Vector3(5.5f, 0, 0);
+        // A canvas scaled to half the screen: the marker stays where the card is, well inside it.
+        LitFramework.UIManager.Instance.CanvasScaler.referenceResolution = new Vector2(2160, 3840);
         Swipe(slap, slap + Vector3.down * ((two + data.IntensityPram) / data.InitIntensityPram));
         TestGame.Wait(1);
 
         Assert.True(Cards.IsOverCardAreaRect(card.transform.position));
-        Assert.NotNull(TestGame.Shown<UIBattle>().RootTrans.GetTheChildNodeComponetScripts<RectTransform>("Canvas_OutLine(Clone)"));
+        var marker = TestGame.Shown<UIBattle>().RootTrans.GetTheChildNodeComponetScripts<RectTransform>("Canvas_OutLine(Clone)");
+        var cardOnUI = LitFramework.LitTool.LitTool.World2UIPos(card.transform.position, Camera.main, LitFramework.UIManager.Instance.UICam, TestGame.Shown<UIBattle>().RootTrans);
+        Assert.Equal(cardOnUI.x, marker.position.x, 2);
+        Assert.Equal(cardOnUI.y, marker.position.y, 2);
         TestGame.Wait(data.CheckTime + 0.5f);
         Assert.False(Cards.IsOverCardAreaRect(card.transform.position));
         Assert.Contains(card, Cards.LiveBattleYangHuaList);
@@ -302,5 +307,10 @@ public class BattleTests
         Assert.Equal(UIBattleModel.Instance.GetCurrentPlayerUsedCard(true)[0].YangHuaConfig.SkillID, played.ConfigID);
         var ui = TestGame.Shown<UIBattle>();
         Assert.All(Enumerable.Range(0, 3), i => Assert.False(ui.RootAniTrans.Find($"_Container_Bottom/ExCom_Skill ({i})").GetComponent<UnityEngine.UI.Button>().enabled));
+
+        // The battle played again has its skills back.
+        UIBattleModel.Instance.RestartCurrentBattle();
+        Assert.True(WaitMyRound());
+        TestGame.Tap("_Container_Bottom/ExCom_Skill (1)");
     }
 }

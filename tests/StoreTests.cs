@@ -62,11 +62,16 @@ public class StoreTests
         Assert.False(Node<UIStoreSelect>("Button_Select").GetComponent<Button>().interactable);
         Assert.True(Node<UIStoreSelect>("Text_Gradle_Lock").GetComponent<Text>().enabled);
         TestGame.Tap("Button_Left");
+        TestGame.Tap("Button_Right");
         TestGame.Tap("Button_Return");
         Assert.Same(TestGame.Shown<UIMainMenu>(), TestGame.Top);
         Assert.Null(Model.uiStoreThemeList);
 
-        OpenStore();
+        // Reopened on the first theme, the right arrow shows again.
+        TestGame.Tap("Button_Store");
+        Assert.True(Node<UIStoreSelect>("Button_Right").GetComponent<Image>().enabled);
+        TestGame.Tap("Button_Select");
+        TestGame.Wait(0.5f);
         Assert.Equal("第 一 版", TestGame.Text<UIStoreMain>("Text_Ttile"));
         Assert.Contains(">3<", TestGame.Text<UIStoreMain>("Text_Times"));
         Assert.Null(TestGame.Shown<UIStoreSelect>());
@@ -179,6 +184,21 @@ public class StoreTests
             TestGame.Wait(5);
             Assert.Same(TestGame.Shown<UIStoreSelect>(), TestGame.Top);
         }
+
+        // With every closed card hinted, leaving still reveals them all.
+        TestGame.Tap("Button_Select");
+        TestGame.Wait(0.5f);
+        Model.TipsChangeLeft = 16;
+        while (Node<UIStoreMain>("Button_ADTips").GetComponent<Button>().interactable)
+        {
+            TestGame.Tap("Button_ADTips");
+        }
+        Assert.Equal(16, hinted().Length);
+        TestGame.Tap("Button_Return");
+        TestGame.Tap("Container_Buttons/Button_Buy");
+        TestGame.Wait(5);
+        Assert.Same(TestGame.Shown<UIStoreSelect>(), TestGame.Top);
+        Assert.True(LitFramework.InputSystem.InputControlManager.Instance.IsEnable);
     }
 
     [Fact]

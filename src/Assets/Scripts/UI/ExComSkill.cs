@@ -34,16 +34,20 @@ namespace Assets.Scripts.UI
         
         public void OnInite()
         {
-            // Registered on construction and never unregistered here, so the message keeps
-            // reaching this object after CloseExCom.
+            // Registered on construction; CloseExCom unregisters it and SetExCom registers it
+            // again for a closed slot.
             MsgManager.Instance.Register<SkillBattleMsg>(SkillBattleMsg.PlayUseSkillUIAni, OnUseSkill);
             button_self.onClick.AddListener(OnClickSkill);
         }
 
         public void SetExCom(int index, CardInfoModel cardInfoModel)
         {
+            if (_id == -1)
+                MsgManager.Instance.Register<SkillBattleMsg>(SkillBattleMsg.PlayUseSkillUIAni, OnUseSkill);
             _id = index;
             _skillID = cardInfoModel.YangHuaConfig.SkillID;
+            // A new battle gives back the button that a skill used in the last one turned off.
+            button_self.enabled = true;
             text_Level.text = cardInfoModel.Level.ToString();
             // SkillID must be a key of SkillBaseConfigDict, otherwise the dictionary lookup
             // throws.
@@ -55,6 +59,7 @@ namespace Assets.Scripts.UI
         {
             _id = -1;
             _callBack = null;
+            MsgManager.Instance.UnRegister<SkillBattleMsg>(SkillBattleMsg.PlayUseSkillUIAni, OnUseSkill);
         }
 
         void OnClickSkill()

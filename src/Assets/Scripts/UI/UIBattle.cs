@@ -392,9 +392,9 @@ namespace Assets.Scripts.UI
             // Keeps the whole rect on screen. For example, with a 1920-wide screen, ratio 1 and a
             // rect 200 wide, x is clamped to -860..860.
             outUI.anchoredPosition = new Vector2(
-                Mathf.Clamp(outUI.anchoredPosition.x / screenScaleRatio.x, (-screenWidth + widthHalf) / screenScaleRatio.x,
+                Mathf.Clamp(outUI.anchoredPosition.x, (-screenWidth + widthHalf) / screenScaleRatio.x,
                     (screenWidth - widthHalf) / screenScaleRatio.x),
-                Mathf.Clamp(outUI.anchoredPosition.y / screenScaleRatio.y, (-screenHight + heightHalf) / screenScaleRatio.y,
+                Mathf.Clamp(outUI.anchoredPosition.y, (-screenHight + heightHalf) / screenScaleRatio.y,
                     (screenHight - heightHalf) / screenScaleRatio.y));
             #endregion
 

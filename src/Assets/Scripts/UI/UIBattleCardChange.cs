@@ -35,13 +35,12 @@ namespace Assets.Scripts.UI
             button_Return.onClick.AddListener(OnClickExit);
             // Each list cell is driven by a fresh ElementCard script, built by this factory.
             loop_.prefabSource.ExecuteTypeScript = () => { return new ElementCard(); };
-
-            // Registered once in OnAwake, so any CardChange message refreshes both the list and
-            // the detail panel.
-            MsgManager.Instance.Register<UIMsg>(UIMsg.CardChange, OnUpdateCallBack);
         }
         public override void OnEnabled(bool replay)
         {
+            // Registered only while the popup is enabled, so a CardChange message refreshes both
+            // the list and the detail panel and never reaches a closed popup.
+            MsgManager.Instance.Register<UIMsg>(UIMsg.CardChange, OnUpdateCallBack);
             _uiBattleModel = UIBattleModel.Instance;
             // The model holds a reference to this popup only while it is enabled; OnDisabled
             // clears it again.
@@ -49,6 +48,7 @@ namespace Assets.Scripts.UI
         }
         public override void OnDisabled(bool freeze)
         {
+            MsgManager.Instance.UnRegister<UIMsg>(UIMsg.CardChange, OnUpdateCallBack);
             _uiBattleModel.uiBattleCardChange = null;
             _uiBattleModel = null;
         }
@@ -63,8 +63,8 @@ namespace Assets.Scripts.UI
         }
         public override void OnClose()
         {
-            // Resets the selection to -1 on close, so UpdateSkillInfo must not run again until an
-            // index is chosen; -1 used as an index would throw.
+            // Resets the selection to -1 on close; OnDisabled has already stopped CardChange, so
+            // UpdateSkillInfo does not run again until an index is chosen.
             UIBattleModel.Instance.ChoosedCardIndex = -1;
             loop_.ClearCells();
         }

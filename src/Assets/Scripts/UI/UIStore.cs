@@ -371,18 +371,28 @@ this.text_Return=rect_TextReturn.GetComponent<Text>();
         /// </summary>
         void UpdateArrowStatus()
         {
-            // This only hides arrows at the ends. Showing them again is left to OnClickLeft and
-            // OnClickRight.
+            // Hides the arrows at the ends and shows them again elsewhere, as OnClickLeft and
+            // OnClickRight do.
             if (ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.CurrentThemeIndex<=0)
             {
                 (button_Left).enabled=false;
                 button_Left.image.enabled=false;
+            }
+            else
+            {
+                button_Left.enabled=true;
+                button_Left.image.enabled=true;
             }
             // With one theme, both arrows are hidden because index 0 is also Count - 1.
             if (ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.CurrentThemeIndex>=ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.uiStoreThemeList.Count-1)
             {
                 (button_Right).enabled=false;
                 button_Right.image.enabled=false;
+            }
+            else
+            {
+                button_Right.enabled=true;
+                button_Right.image.enabled=true;
             }
         }
 

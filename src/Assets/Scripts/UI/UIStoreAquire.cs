@@ -79,14 +79,15 @@ namespace Assets.Scripts.UI
 
 
         /// <summary>
-        /// The no callback runs once and is then cleared, so a later dialog never reruns an earlier
-        /// request's handler.
+        /// The dialog closes and the no callback is cleared before it runs once, so a later dialog
+        /// never reruns an earlier request's handler, and one that the callback opens stays open.
         /// </summary>
         void OnClickExit()
         {
-            ILRBaseModel.Singleton.Singleton<UIStoreModel>.Instance.CommonNoHandler?.Invoke();
-            ILRBaseModel.Singleton.Singleton<UIStoreModel>.Instance.CommonNoHandler = null;
             UIManager.Instance.Close(AssetsName);
+            var noHandler = ILRBaseModel.Singleton.Singleton<UIStoreModel>.Instance.CommonNoHandler;
+            ILRBaseModel.Singleton.Singleton<UIStoreModel>.Instance.CommonNoHandler = null;
+            noHandler?.Invoke();
         }
 
         /// <summary>
@@ -95,8 +96,9 @@ namespace Assets.Scripts.UI
         void OnClickBuy()
         {
             UIManager.Instance.Close(AssetsName);
-            ILRBaseModel.Singleton.Singleton<UIStoreModel>.Instance.CommonYesHandler?.Invoke();
+            var yesHandler = ILRBaseModel.Singleton.Singleton<UIStoreModel>.Instance.CommonYesHandler;
             ILRBaseModel.Singleton.Singleton<UIStoreModel>.Instance.CommonYesHandler = null;
+            yesHandler?.Invoke();
         }
 
         /// <summary>

@@ -206,11 +206,12 @@ namespace Assets.Scripts.UI
 			var topcard = UIStoreModel.Instance.GetCurrentTopCard();
 			//翻最后一张牌带有高级卡
 			var target = RandomHelper.RandomArray(exCom_StoreCardArray.Where(x => !x.opened && !x.tips).ToList());
-			target.DoRotate(true, true, topcard);
+			// With every closed card hinted there is no target, and the loop below reveals them all.
+			target?.DoRotate(true, true, topcard);
 
 			yield return _sleep;
-			// Keeps flipping until every card is open; the first flip above already removed one
-			// card from this set, so the loop ends after the rest.
+			// Keeps flipping until every card is open, after the first flip above when it found a
+			// card.
 			while (exCom_StoreCardArray.Count(e => !e.opened) > 0)
 			{
 				target = RandomHelper.RandomArray(exCom_StoreCardArray.Where(x => !x.opened).ToList());
