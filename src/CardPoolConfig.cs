@@ -294,9 +294,9 @@ public class ThemeConfig
             int.TryParse(cvsReader.GetData(1, i), out _ThemeName);
             temp.ThemeName = _ThemeName;
             float _ThemeParam;
-            // float.TryParse uses the current culture, so how a cell like "1.5" is read depends on
-            // the device's decimal separator.
-            float.TryParse(cvsReader.GetData(2, i), out _ThemeParam);
+            // Read with the invariant culture, so a cell like "1.5" is 1.5 whatever the device's
+            // decimal separator.
+            float.TryParse(cvsReader.GetData(2, i), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out _ThemeParam);
             temp.ThemeParam = _ThemeParam;
             int _ThemeDesc;
             int.TryParse(cvsReader.GetData(3, i), out _ThemeDesc);
@@ -393,7 +393,7 @@ public class YangHuaConfig
             int.TryParse(cvsReader.GetData(7, i), out _GotBuff);
             temp.GotBuff = _GotBuff;
             float _SpParam;
-            float.TryParse(cvsReader.GetData(8, i), out _SpParam);
+            float.TryParse(cvsReader.GetData(8, i), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out _SpParam);
             temp.SpParam = _SpParam;
             // Empty rather than null for a blank cell; pieces that are not integers are stored as
             // 0.

@@ -58,7 +58,7 @@ public class EnemyConfig
 			}
 			
             float ret_ActteckPram;
-            float.TryParse(reader.GetData(3, i), out ret_ActteckPram);
+            float.TryParse(reader.GetData(3, i), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out ret_ActteckPram);
             Cfg.ActteckPram = ret_ActteckPram;
 			Cfg.AIRandom = new Dictionary<int, int>();
 			if(!string.IsNullOrEmpty(reader.GetData(4, i)))
@@ -66,8 +66,11 @@ public class EnemyConfig
 				var xlsDataArr41 = reader.GetData(4, i).Split(';');
 				foreach(var arr41 in xlsDataArr41)
 				{       
-					// Each piece must have the form "key|value": "1|30;2|70" gives {1: 30, 2: 70}.
+					// Each piece has the form "key|value": "1|30;2|70" gives {1: 30, 2: 70}. A piece
+					// without '|', such as the empty one after a trailing ';', is skipped.
 					var xlsKey = arr41.Split('|');
+					if (xlsKey.Length < 2)
+						continue;
 					int tmpKey;
 					Int32.TryParse(xlsKey[0], out tmpKey);
 					int tmpValue;

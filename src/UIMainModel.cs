@@ -29,6 +29,7 @@ public class UIMainModel : Singleton<UIMainModel>, IManager
 
 	public void Uninstall()
 	{
+		LitFramework.Singleton.SingletonMono<GameDriver>.Instance.UpdateEventHandler -= CalculateTime;
 	}
 
 	/// <summary>

@@ -14,7 +14,15 @@ public class ConfigTests
             + "2,\"104;105\",1;1,abc,3|1,1,1,200,1;2,3\n"
             + "1,999,9,0,0|1,0,0,0,,0\n";
 
+        // A device whose culture writes decimals with a comma reads the sheet's dots all the same.
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
         var table = EnemyConfig.ReturnDictionary(csv);
+        var theme = ThemeConfig.ReturnDictionary("ID,ThemeName,ThemeParam,ThemeDesc\nint,int,float,int\n-,-,-,-\n1,40001,1.1,40101\n");
+        var card = YangHuaConfig.ReturnDictionary("a\nb\nc\n101,1001,10101,f,b,p,1,0,1.5,1,0,,20101\n");
+        System.Globalization.CultureInfo.CurrentCulture = culture;
+        Assert.Equal(1.1f, theme[1].ThemeParam);
+        Assert.Equal(1.5f, card[101].SpParam);
 
         Assert.Equal(new[] { 1, 2 }, table.Keys);
         Assert.Equal(new[] { 101, 102, 103 }, table[1].YangHuaList);
