@@ -93,14 +93,15 @@ public class BezierPath
             // Positions for the end points of this segment:
             Vector3 p3 = controlPoints[i + 3];
 
-            // If it's the first part of the curve, use the first point:
+            // If it's the first part of the curve, use the first point (the loop below then starts
+            // after t = 0):
             if (i == 0)
             {
                 pathPoints.Add(CubicBezierPathCalculation(p0, p1, p2, p3, 0));
             }
 
             // Follow the curve, calculating lines between the control points:
-            for (int j = 0; j < (pointCount / segments); j++)
+            for (int j = i == 0 ? 1 : 0; j < (pointCount / segments); j++)
             {
                 float currentTime = (1.0f / ((float)(pointCount / segments))) * j;
                 Vector3 pointVector = new Vector3();
@@ -125,14 +126,15 @@ public class BezierPath
             Vector3 p1 = controlPoints[i + 1];
             Vector3 p2 = controlPoints[i + 2];
 
-            // If it's the first part of the curve, use the first point:
+            // If it's the first part of the curve, use the first point (the loop below then starts
+            // after t = 0):
             if (i == 0)
             {
 
                 pathPoints.Add(QuadraticBezierPathCalculation(p0, p1, p2, 0));
             }
             // Follow the curve, calculating lines between the control points:
-            for (int j = 0; j < (pointCount / segments); j++)
+            for (int j = i == 0 ? 1 : 0; j < (pointCount / segments); j++)
             {
                 float currentTime = (1.0f / ((float)(pointCount / segments))) * j;
                 Vector3 pointVector = new Vector3();
@@ -159,14 +161,15 @@ public class BezierPath
             // Positions for the end points of this segment:
             Vector3 p3 = controlPoints[i + 3];
 
-            // If it's the first part of the curve, use the first point:
+            // If it's the first part of the curve, use the first point (the loop below then starts
+            // after t = 0):
             if (i == 0)
             {
                 pathPoints.Add(CubicBezierPathCalculation(p0, p1, p2, p3, 0));
             }
 
             // Follow the curve, calculating lines between the control points:
-            for (int j = 0; j < (pointCount / segments); j++)
+            for (int j = i == 0 ? 1 : 0; j < (pointCount / segments); j++)
             {
                 float currentTime = (1.0f / ((float)(pointCount / segments))) * j;
                 Vector3 pointVector = new Vector3();
@@ -189,14 +192,15 @@ public class BezierPath
             Vector3 p1 = controlPoints[i + 1];
             Vector3 p2 = controlPoints[i + 2];
 
-            // If it's the first part of the curve, use the first point:
+            // If it's the first part of the curve, use the first point (the loop below then starts
+            // after t = 0):
             if (i == 0)
             {
 
                 pathPoints.Add(QuadraticBezierPathCalculation(p0, p1, p2, 0));
             }
             // Follow the curve, calculating lines between the control points:
-            for (int j = 0; j < (pointCount / segments); j++)
+            for (int j = i == 0 ? 1 : 0; j < (pointCount / segments); j++)
             {
                 float currentTime = (1.0f / ((float)(pointCount / segments))) * j;
                 Vector3 pointVector = new Vector3();

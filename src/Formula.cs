@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 using System;
 using UnityEngine;
 using LitFramework;
@@ -62,7 +63,7 @@ public static class Formula
     /// </summary>
     private static string FormatNumberEn(double _num, int _KeepBit, bool isKeepBitAll)
     {
-        string num = _num.ToString();
+        string num = _num.ToString(CultureInfo.InvariantCulture);
         string formNum;
 
         try { 
@@ -105,13 +106,13 @@ public static class Formula
                     // When there are fewer decimals than _KeepBit, Substring throws and the catch
                     // returns the full ToString(); for example 1.5 with _KeepBit 2 gives "1.5".
                     dotStr = dotStr.Substring(0, _KeepBit);
-                    double temp = double.Parse("0." + dotStr);
+                    double temp = double.Parse("0." + dotStr, CultureInfo.InvariantCulture);
 
                     if (temp == 0)
                         dotStr = "";
                     else
                     {
-                        dotStr = temp.ToString();
+                        dotStr = temp.ToString(CultureInfo.InvariantCulture);
                         dotStr = dotStr.Substring(1, dotStr.Length - 1);
                     }
 
@@ -126,9 +127,9 @@ public static class Formula
             return formNum;
         }
 
-        // Only the 'E' branch keeps this float logarithm; the other branch recomputes cycleNum
-        // from the digit count.
-        int cycleNum = Mathf.FloorToInt(Mathf.Log((float)_num, 1000f));
+        // Only the 'E' branch keeps this logarithm; the other branch recomputes cycleNum from the
+        // digit count.
+        int cycleNum = (int)Math.Floor(Math.Log(_num, 1000));
 
         // double.ToString switches to exponent text such as "1E+15" for large values, where digit
         // slicing cannot work. The value is instead divided by the unit's power of 1000 and
@@ -139,7 +140,7 @@ public static class Formula
 
             cycleNum = cycleNum > uniDataEN.Length - 1 ? uniDataEN.Length - 1 : cycleNum;
 
-            string tempNum = (_num / Mathf.Pow(1000f, cycleNum)).ToString("F" + (_KeepBit.ToString()));
+            string tempNum = (_num / Math.Pow(1000, cycleNum)).ToString("F" + (_KeepBit.ToString()), CultureInfo.InvariantCulture);
 
             if (_KeepBit > 0)
             {
@@ -149,14 +150,15 @@ public static class Formula
 
                 if (!isKeepBitAll)
                 {
-                    dotNum = int.Parse(dotNum).ToString();
+                    // As below 1E+15, trailing zeros are dropped and leading ones kept: .050 gives .05.
+                    dotNum = dotNum.TrimEnd('0');
                 }
                 else
                 {
                     dotNum = int.Parse(dotNum).ToString("D" + (_KeepBit.ToString()));
                 }
 
-                formNum = intNum + "." + dotNum + uniDataEN[cycleNum];
+                formNum = intNum + (dotNum.Length > 0 ? "." + dotNum : "") + uniDataEN[cycleNum];
                 return formNum;
             }
             else
@@ -218,12 +220,12 @@ public static class Formula
                 tempNumStrDot = dotStr.Substring(tempNumStrInt.Length, _KeepBit);
                 tempNumStrDot = tempNumStrDot.Substring(0, _KeepBit);
                 // Round-trips through double to drop trailing zeros: "20" gives 0.2 and then "2".
-                double temp = double.Parse("0." + tempNumStrDot);
+                double temp = double.Parse("0." + tempNumStrDot, CultureInfo.InvariantCulture);
                 if (temp == 0)
                     tempNumStrDot = "";
                 else
                 {
-                    tempNumStrDot = temp.ToString();
+                    tempNumStrDot = temp.ToString(CultureInfo.InvariantCulture);
                     tempNumStrDot = tempNumStrDot.Substring(2, tempNumStrDot.Length - 2);
                 }
 

@@ -61,6 +61,8 @@ public class UIGrayWithText : MonoBehaviour
 
     public void Init(Material aMat, Color aFontColor)
     {
+        // A component added to an inactive object has not had its Awake yet.
+        Awake();
         if (sInit) return;
         m_ImageMaterial = aMat;
         m_FontColor = aFontColor;
@@ -74,7 +76,7 @@ public class UIGrayWithText : MonoBehaviour
         m_Changging = true;
         m_DicMaterials.Clear();
         m_DicColors.Clear();
-        var imgs = TargetTransform.GetComponentsInChildren<Image>();
+        var imgs = TargetTransform.GetComponentsInChildren<Image>(true);
         foreach (var img in imgs)
         {
             // Originals are keyed by each component's hash code so RevertMaterial can look them up
@@ -82,7 +84,7 @@ public class UIGrayWithText : MonoBehaviour
             m_DicMaterials[img.GetHashCode()] = img.material;
             img.material = m_ImageMaterial;
         }
-        var outlines = TargetTransform.GetComponentsInChildren<Outline>();
+        var outlines = TargetTransform.GetComponentsInChildren<Outline>(true);
         Color fontColor = m_FontColor;
         foreach (var img in outlines)
         {
@@ -94,7 +96,7 @@ public class UIGrayWithText : MonoBehaviour
             fontColor.b = this.m_FontColor.b * 2 / 3;
             img.effectColor = fontColor;
         }
-        var texts = TargetTransform.GetComponentsInChildren<Text>();
+        var texts = TargetTransform.GetComponentsInChildren<Text>(true);
         foreach (var text in texts)
         {
             m_DicColors[text.GetHashCode()] = text.color;
@@ -110,17 +112,17 @@ public class UIGrayWithText : MonoBehaviour
     {
         if (!m_Changging) return;
         m_Changging = false;
-        var imgs = TargetTransform.GetComponentsInChildren<Image>();
+        var imgs = TargetTransform.GetComponentsInChildren<Image>(true);
         foreach (var img in imgs)
         {
             img.material = GetMaterial(img.GetHashCode());
         }
-        var texts = TargetTransform.GetComponentsInChildren<Text>();
+        var texts = TargetTransform.GetComponentsInChildren<Text>(true);
         foreach (var text in texts)
         {
             text.color = GetColor(text.GetHashCode());
         }
-        var outlines = TargetTransform.GetComponentsInChildren<Outline>();
+        var outlines = TargetTransform.GetComponentsInChildren<Outline>(true);
         foreach (var img in outlines)
         {
             img.effectColor = GetColor(img.GetHashCode());

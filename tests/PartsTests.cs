@@ -40,6 +40,19 @@ public class PartsTests
         Assert.Same(own, image.material);
         Assert.Equal(Color.red, text.color);
         Assert.Equal(Color.blue, outline.effectColor);
+
+        // A hidden label greyed with its button, shown, then restored; and a hidden button.
+        label.SetActive(false);
+        UGUITools.SetGrayWithText(root.transform, true);
+        label.SetActive(true);
+        UGUITools.SetGrayWithText(root.transform, false);
+        Assert.Equal(Color.red, text.color);
+        root.SetActive(false);
+        var hidden = new GameObject("Hidden");
+        hidden.transform.SetParent(root.transform);
+        hidden.AddComponent<Image>();
+        UGUITools.SetGrayWithText(hidden.transform, true);
+        Assert.Equal("Unlit/Gray", hidden.GetComponent<Image>().material.shader.name);
     }
 
     [Fact]

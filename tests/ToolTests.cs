@@ -38,6 +38,13 @@ public class ToolTests
         // From 1E+15 the text is in exponent form: divide by the unit's power and round.
         Assert.Equal("2.50AA", Formula.FormatNumber(2.5e15, 2, true));
         Assert.Equal("3AB", Formula.FormatNumber(3e18, 0, false));
+        Assert.Equal("2.05AB", Formula.FormatNumber(2.05e18, 2, false));
+        // A device that writes decimals with a comma gives the same text.
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        var formatted = string.Join("|", new[] { 3.14159, 1234, 2.5e18 }.Select(n => Formula.FormatNumber(n, 2, true)));
+        System.Globalization.CultureInfo.CurrentCulture = culture;
+        Assert.Equal("3.14|1.23K|2.50AB", formatted);
 
         Assert.Equal("零|十二|一万|一万零五|一亿零五万|一亿零一|-十五|-2147483648", string.Join("|",
             new[] { 0, 12, 10000, 10005, 100050000, 100000001, -15, int.MinValue }.Select(Formula.NumberToChinese)));
@@ -49,15 +56,16 @@ public class ToolTests
         var cubic = new[] { new Vector3(0, 0, 0), new Vector3(0, 1, 0), new Vector3(1, 1, 0), new Vector3(1, 0, 0) };
         var fromArray = new List<Vector3>(BezierPath.GetBezierPathPoints(cubic, BezierTP.Cubic, 4));
         var fromList = BezierPath.GetBezierPathPoints(new List<Vector3>(cubic), BezierTP.Cubic, 4);
-        // The first point, then t = 0, .25, .5, .75, then the end point.
+        // The first point, then t = .25, .5, .75, then the end point.
         Assert.Equal(fromArray, fromList);
-        Assert.Equal(new[] { cubic[0], cubic[0], new Vector3(0.5f, 0.75f, 0), cubic[3] }, new[] { fromList[0], fromList[1], fromList[3], fromList[5] });
+        Assert.Equal(new[] { cubic[0], new Vector3(0.5f, 0.75f, 0), cubic[3] }, new[] { fromList[0], fromList[2], fromList[4] });
+        Assert.Equal(5, fromList.Count);
 
         var quad = new[] { new Vector3(0, 0, 0), new Vector3(1, 2, 0), new Vector3(2, 0, 0) };
         fromArray = new List<Vector3>(BezierPath.GetBezierPathPoints(quad, BezierTP.Quadratic, 4));
         fromList = BezierPath.GetBezierPathPoints(new List<Vector3>(quad), BezierTP.Quadratic, 4);
         Assert.Equal(fromArray, fromList);
-        Assert.Equal(new[] { new Vector3(1, 1, 0), quad[2] }, new[] { fromList[3], fromList[5] });
+        Assert.Equal(new[] { quad[0], new Vector3(1, 1, 0), quad[2] }, new[] { fromList[0], fromList[2], fromList[4] });
     }
 
     [Fact]
