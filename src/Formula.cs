@@ -671,7 +671,7 @@ public class KeyframeSerializationSurrogate : System.Runtime.Serialization.ISeri
         info.AddValue("outWeight", keyframe.outWeight);
         info.AddValue("weightedMode", keyframe.weightedMode);
         // tangentMode is written as an int and read back with typeof(int).
-        info.AddValue("tangentMode", (int)keyframe.tangentMode);
+        info.AddValue("tangentMode", keyframe.tangentMode);
     }
 
     public System.Object SetObjectData(System.Object obj,

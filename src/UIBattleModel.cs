@@ -298,12 +298,12 @@ public class UIBattleModel : Singleton<UIBattleModel>, IManager
 
         // Finds the used card whose skill ID matches. First throws if none matches, so configID
         // must belong to a card in the current lineup.
-        var yystt = _currentUsedCard.Where(e => e.YangHuaConfig.SkillID == configID).First();
+        var usedCard = _currentUsedCard.Where(e => e.YangHuaConfig.SkillID == configID).First();
 
         var skillA = new SkillAttr()
         {
-            ConfigID = yystt.YangHuaConfig.SkillID,
-            Level = yystt.Level
+            ConfigID = usedCard.YangHuaConfig.SkillID,
+            Level = usedCard.Level
         };
 
         LitFramework.Singleton.Singleton<MsgManager>.Instance.Broadcast<SkillBattleMsg>(SkillBattleMsg.PlayUseSkillUIAni, new MsgArgs(RoundTP.Self, skillA));

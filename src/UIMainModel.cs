@@ -86,18 +86,18 @@ public class UIMainModel : Singleton<UIMainModel>, IManager
 
     public void CalculateRestoreCoin(int multiple = 1)
     {
-        var icon = DataModel.Instance.RestoredLevel;
+        var level = DataModel.Instance.RestoredLevel;
         var list = Configs.RestoreCoinConfigDict;
         var currentCoin = DataModel.Instance.RestoredCoin;
 
-        if (icon >= list.Count)
+        if (level >= list.Count)
         {
-            icon = list.Count;
+            level = list.Count;
         }
 
         // Coins are added at the current level's speed times the number of elapsed intervals, then
         // capped at maxRestoreCapacity.
-        currentCoin += list[icon].Speed * multiple;
+        currentCoin += list[level].Speed * multiple;
         if (currentCoin > CommonData.Instance.maxRestoreCapacity)
         {
             DataModel.Instance.RestoredCoin = CommonData.Instance.maxRestoreCapacity;
@@ -153,8 +153,6 @@ public class UIMainModel : Singleton<UIMainModel>, IManager
     /// </summary>
     private void CalculateTime()
     {
-        var _nowTimeStamp = LitTool.GetTimeStamp();
-
         var valueTs = BaseFuncDataManager<FuncRecordManager>.Instance.OpenFuncDisNowTimeS(FUNC_RESOTRED);
 
         // Only whole intervals count. For example, with an interval of 60 and 150 seconds elapsed,

@@ -257,8 +257,8 @@ namespace GestureModel
                 return;
             }
             // When no swipe flips exactly resultCardNum cards, the search retries with one fewer.
-            // The recursion stops at the resultCardNum == 0 branch above, and line 61 guards
-            // against going negative.
+            // The recursion stops at the resultCardNum == 0 branch above, and the check at the top
+            // guards against going negative.
             AiBackCard(resultCardNum-1);
 
         }

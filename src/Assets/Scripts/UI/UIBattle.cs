@@ -19,8 +19,7 @@ namespace Assets.Scripts.UI
     public class UIBattle : BaseUI
     {
         /// <summary>
-        /// Upper limit for a speech line's display time; SaySomething currently uses its own
-        /// 2-second value.
+        /// How long a speech line stays on screen.
         /// </summary>
         private const float SAYSOMETHING_TIME_MAX = 2.0f;
 
@@ -774,12 +773,11 @@ namespace Assets.Scripts.UI
             if (text_Dialog.gameObject.activeSelf)
                 return;
             
-            var showTime = 2f;
             text_Dialog.text = Formula.GetLanguage(myWin
                 ? RandomHelper.RandomArray(CommonData.Instance.chooseTurnISayList)
                 : RandomHelper.RandomArray(CommonData.Instance.chooseEnemySayList));
             text_Dialog.gameObject.SetActive(true);
-            LitTool.DelayPlayFunction(showTime, delegate
+            LitTool.DelayPlayFunction(SAYSOMETHING_TIME_MAX, delegate
             {
                 text_Dialog.gameObject.SetActive(false);
             });
@@ -789,10 +787,9 @@ namespace Assets.Scripts.UI
             if (text_Dialog.gameObject.activeSelf)
                 return;
 
-            var showTime = 2f;
             text_Dialog.text = enemySay;
             text_Dialog.gameObject.SetActive(true);
-            LitTool.DelayPlayFunction(showTime, delegate
+            LitTool.DelayPlayFunction(SAYSOMETHING_TIME_MAX, delegate
             {
                 text_Dialog.gameObject.SetActive(false);
             });

@@ -113,7 +113,7 @@ namespace Assets.Scripts.UI
             }
 
 
-            text_Condition.text = $"本场战斗限定{themeStr}主题洋画片";
+            text_Condition.text = string.Format(UIBattleModel.CONDITION, themeStr);
         }
         public override void OnClose()
         {

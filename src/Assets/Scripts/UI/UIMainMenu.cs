@@ -128,8 +128,6 @@ namespace Assets.Scripts.UI
         /// </summary>
         void OnUpdateTitleValue(MsgArgs msgArgs = null)
         {
-            var sData = DataModel.Instance;
-
             // All three values are read from DataModel each time rather than cached, so the
             // display always matches the current data.
             text_Value1.text = DataModel.Instance.PhysicalPoint.ToString();

@@ -126,7 +126,7 @@ namespace Assets.Scripts.UI
                 _flagsImageArr[i].enabled = i < result.betNum;
             }
             // The displayed multiplier is betNum + 1, so betNum 0 reads X1.
-            text_Bet.text = $"加注X{result.betNum + 1}";
+            text_Bet.text = string.Format(UIBattleModel.RESULT_BET, result.betNum + 1);
             if (myScore > enemeyScore)
             {
                 _winSP.Play();

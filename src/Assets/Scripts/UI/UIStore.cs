@@ -375,7 +375,7 @@ this.text_Return=rect_TextReturn.GetComponent<Text>();
             // OnClickRight do.
             if (ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.CurrentThemeIndex<=0)
             {
-                (button_Left).enabled=false;
+                button_Left.enabled=false;
                 button_Left.image.enabled=false;
             }
             else
@@ -386,7 +386,7 @@ this.text_Return=rect_TextReturn.GetComponent<Text>();
             // With one theme, both arrows are hidden because index 0 is also Count - 1.
             if (ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.CurrentThemeIndex>=ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.uiStoreThemeList.Count-1)
             {
-                (button_Right).enabled=false;
+                button_Right.enabled=false;
                 button_Right.image.enabled=false;
             }
             else
