@@ -5,7 +5,6 @@ using LitFramework;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Font = UnityEngine.UI.Text;
 using Image = UnityEngine.UI.Image;
 using Toggle = UnityEngine.UI.Toggle;
 using TextMeshProUGUI = TMPro.TextMeshProUGUI;
@@ -28,12 +27,12 @@ namespace Assets.Scripts.UI
         Button button_Value1;
         Button button_Value2;
         Button button_Value3;
-        Font text_Value1;
-        Font text_Value2;
-        Font text_Value3;
+        Text text_Value1;
+        Text text_Value2;
+        Text text_Value3;
 
         Button button_RestoreCoin;
-        Font text_Time;
+        Text text_Time;
 
         public override void OnAwake()
         {
@@ -248,17 +247,17 @@ namespace Assets.Scripts.UI
 
             {
                 RectTransform tmpObj = RootAniTrans.Find("Canvas_TopLeftValues/Text_Value1") as RectTransform;
-                text_Value1 = tmpObj.GetComponent<Font>();
+                text_Value1 = tmpObj.GetComponent<Text>();
             }
 
             {
                 RectTransform tmpObj = RootAniTrans.Find("Canvas_TopLeftValues/Text_Value2") as RectTransform;
-                text_Value2 = tmpObj.GetComponent<Font>();
+                text_Value2 = tmpObj.GetComponent<Text>();
             }
 
             {
                 RectTransform tmpObj = RootAniTrans.Find("Canvas_TopLeftValues/Text_Value3") as RectTransform;
-                text_Value3 = tmpObj.GetComponent<Font>();
+                text_Value3 = tmpObj.GetComponent<Text>();
             }
 
             {
@@ -268,7 +267,7 @@ namespace Assets.Scripts.UI
 
             {
                 RectTransform tmpObj = RootAniTrans.Find("Canvas_TopLeftValues/Button_RestoreCoin/Text_Time") as RectTransform;
-                text_Time = tmpObj.GetComponent<Font>();
+                text_Time = tmpObj.GetComponent<Text>();
             }
         }
 

@@ -6,7 +6,6 @@ using LitFramework;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Font = UnityEngine.UI.Text;
 using Image = UnityEngine.UI.Image;
 using Toggle = UnityEngine.UI.Toggle;
 using TextMeshProUGUI = TMPro.TextMeshProUGUI;

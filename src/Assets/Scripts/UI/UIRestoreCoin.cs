@@ -3,7 +3,6 @@ using LitFramework;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Font = UnityEngine.UI.Text;
 using Image = UnityEngine.UI.Image;
 using Toggle = UnityEngine.UI.Toggle;
 using TextMeshProUGUI = TMPro.TextMeshProUGUI;
@@ -17,17 +16,17 @@ namespace Assets.Scripts.UI
     public class UIRestoreCoin : LitFramework.HotFix.BaseUI
     {
         Button button_Normal;
-        Font text_Normal;
+        Text text_Normal;
         Button button_AD;
-        Font text_Ad;
+        Text text_Ad;
         Button button_Upgrade;
-        Font text_Upgrade;
+        Text text_Upgrade;
 
-        Font text_Level;
-        Font text_Capacity;
-        Font text_LastSpeed;
-        Font text_NextSpeed;
-        Font text_Cost;
+        Text text_Level;
+        Text text_Capacity;
+        Text text_LastSpeed;
+        Text text_NextSpeed;
+        Text text_Cost;
 
         public override void OnAwake()
         {
@@ -194,7 +193,7 @@ namespace Assets.Scripts.UI
 
             {
                 RectTransform tmpObj = RootAniTrans.Find("Button_Normal/Text_Normal") as RectTransform;
-                text_Normal = tmpObj.GetComponent<Font>();
+                text_Normal = tmpObj.GetComponent<Text>();
             }
 
             {
@@ -204,7 +203,7 @@ namespace Assets.Scripts.UI
 
             {
                 RectTransform tmpObj = RootAniTrans.Find("Button_AD/Text_Ad") as RectTransform;
-                text_Ad = tmpObj.GetComponent<Font>();
+                text_Ad = tmpObj.GetComponent<Text>();
             }
 
             {
@@ -214,32 +213,32 @@ namespace Assets.Scripts.UI
 
             {
                 RectTransform tmpObj = RootAniTrans.Find("Text_Upgrade") as RectTransform;
-                text_Upgrade = tmpObj.GetComponent<Font>();
+                text_Upgrade = tmpObj.GetComponent<Text>();
             }
 
             {
                 RectTransform tmpObj = RootAniTrans.Find("Canvas_Dynamic/Text_Level") as RectTransform;
-                text_Level = tmpObj.GetComponent<Font>();
+                text_Level = tmpObj.GetComponent<Text>();
             }
 
             {
                 RectTransform tmpObj = RootAniTrans.Find("Canvas_Dynamic/Text_Capacity") as RectTransform;
-                text_Capacity = tmpObj.GetComponent<Font>();
+                text_Capacity = tmpObj.GetComponent<Text>();
             }
 
             {
                 RectTransform tmpObj = RootAniTrans.Find("Canvas_Dynamic/Text_LastSpeed") as RectTransform;
-                text_LastSpeed = tmpObj.GetComponent<Font>();
+                text_LastSpeed = tmpObj.GetComponent<Text>();
             }
 
             {
                 RectTransform tmpObj = RootAniTrans.Find("Canvas_Dynamic/Text_NextSpeed") as RectTransform;
-                text_NextSpeed = tmpObj.GetComponent<Font>();
+                text_NextSpeed = tmpObj.GetComponent<Text>();
             }
 
             {
                 RectTransform tmpObj = RootAniTrans.Find("Canvas_Dynamic/Text_Cost") as RectTransform;
-                text_Cost = tmpObj.GetComponent<Font>();
+                text_Cost = tmpObj.GetComponent<Text>();
             }
         }
     }

@@ -3,7 +3,6 @@ using LitFramework;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Font = UnityEngine.UI.Text;
 using Image = UnityEngine.UI.Image;
 using Toggle = UnityEngine.UI.Toggle;
 using TextMeshProUGUI = TMPro.TextMeshProUGUI;
@@ -23,10 +22,10 @@ namespace Assets.Scripts.UI
         const string CONFIRM_BUY = "买!";
 
         Button button_Return;
-        Font text_Return;
+        Text text_Return;
         Button button_Buy;
-        Font text_Buy;
-        Font text_Desc;
+        Text text_Buy;
+        Text text_Desc;
 
         public override void OnAwake()
         {
@@ -133,7 +132,7 @@ namespace Assets.Scripts.UI
 
             {
                 RectTransform tmpObj = RootAniTrans.Find("Container_Buttons/Button_Return/Text_Return") as RectTransform;
-                text_Return = tmpObj.GetComponent<Font>();
+                text_Return = tmpObj.GetComponent<Text>();
             }
 
             {
@@ -143,12 +142,12 @@ namespace Assets.Scripts.UI
 
             {
                 RectTransform tmpObj = RootAniTrans.Find("Container_Buttons/Button_Buy/Text_Buy") as RectTransform;
-                text_Buy = tmpObj.GetComponent<Font>();
+                text_Buy = tmpObj.GetComponent<Text>();
             }
 
             {
                 RectTransform tmpObj = RootAniTrans.Find("Text_Desc") as RectTransform;
-                text_Desc = tmpObj.GetComponent<Font>();
+                text_Desc = tmpObj.GetComponent<Text>();
             }
 
 
