@@ -7,6 +7,7 @@ using LitFramework.HotFix;
 using LitFramework;
 using LitFramework.Singleton;
 using System.Collections;
+using Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models;
 
 namespace Assets.Scripts.UI
 {
@@ -62,7 +63,7 @@ namespace Assets.Scripts.UI
             this._canvasGroup=UnityHelper.GetTheChildNodeComponetScripts<CanvasGroup>(this.RootTrans, "_Container_Skill");
             _animator=UnityHelper.GetTheChildNodeComponetScripts<Animator>(RootTrans, "Container_Anim");
             _animator.enabled=true;
-            text_Return.text="获得";
+            text_Return.text=UIStoreModel.GOT;
         }
 
         public override void OnEnabled(bool replay)
@@ -145,7 +146,7 @@ namespace Assets.Scripts.UI
             Singleton<LitFramework.UIManager>.Instance.Close(this.AssetsName, false, true, false, delegate  
            {
                //处理是在关闭界面之后
-               ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.ExecuteDelayFunc();
+               UIStoreModel.Instance.ExecuteDelayFunc();
             });
         }
 
@@ -161,12 +162,12 @@ namespace Assets.Scripts.UI
 
             // The draw count goes down only for a card that was already chosen. The GetCard
             // fallback below does not touch CurrentChooseTime.
-            if (ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.choosedCardInfo!=null)
-                ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.CurrentChooseTime--;
+            if (UIStoreModel.Instance.choosedCardInfo!=null)
+                UIStoreModel.Instance.CurrentChooseTime--;
 
             // A chosen card wins. Otherwise GetCard(null, true) supplies one, so cardModelInfo is
             // expected to be non-null from here on.
-            CardInfoModel cardModelInfo=ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.choosedCardInfo??ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.GetCard(null, true);
+            CardInfoModel cardModelInfo=UIStoreModel.Instance.choosedCardInfo??UIStoreModel.Instance.GetCard(null, true);
             this.image_ResultCard.sprite=Singleton<RsLoadManager>.Instance.Get<Sprite>(cardModelInfo.YangHuaConfig.FWImg);
             this._animator.SetTrigger("Play");
 
@@ -222,7 +223,7 @@ namespace Assets.Scripts.UI
         /// </summary>
         void OnPlayCardSp(MsgArgs obj)
         {
-            var list = ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.choosedCardInfo.YangHuaConfig.Sp;
+            var list = UIStoreModel.Instance.choosedCardInfo.YangHuaConfig.Sp;
 
             if (list.Count > 0)
             {
@@ -324,7 +325,7 @@ this.text_Return=rect_TextReturn.GetComponent<Text>();
            {
                return new ExComStoreTheme();
            };
-            this.loop_.totalCount=ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.uiStoreThemeList.Count;
+            this.loop_.totalCount=UIStoreModel.Instance.uiStoreThemeList.Count;
 
             this.loop_.ScrollEndHandler+=this.OnScrollEnd;
         }
@@ -350,12 +351,12 @@ this.text_Return=rect_TextReturn.GetComponent<Text>();
         {
             // The count is read again on every show because the theme list may change while the
             // picker is closed.
-            this.loop_.totalCount=ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.uiStoreThemeList.Count;
+            this.loop_.totalCount=UIStoreModel.Instance.uiStoreThemeList.Count;
             // The list is refilled from index 0 and then scrolled to the saved theme, so the view
             // opens on the last chosen theme.
             this.loop_.RefillCells(0, false);
 
-            this.loop_.SrollToCell(ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.CurrentThemeIndex, 1000);
+            this.loop_.SrollToCell(UIStoreModel.Instance.CurrentThemeIndex, 1000);
 
             UpdateArrowStatus();
         }
@@ -373,7 +374,7 @@ this.text_Return=rect_TextReturn.GetComponent<Text>();
         {
             // Hides the arrows at the ends and shows them again elsewhere, as OnClickLeft and
             // OnClickRight do.
-            if (ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.CurrentThemeIndex<=0)
+            if (UIStoreModel.Instance.CurrentThemeIndex<=0)
             {
                 button_Left.enabled=false;
                 button_Left.image.enabled=false;
@@ -384,7 +385,7 @@ this.text_Return=rect_TextReturn.GetComponent<Text>();
                 button_Left.image.enabled=true;
             }
             // With one theme, both arrows are hidden because index 0 is also Count - 1.
-            if (ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.CurrentThemeIndex>=ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.uiStoreThemeList.Count-1)
+            if (UIStoreModel.Instance.CurrentThemeIndex>=UIStoreModel.Instance.uiStoreThemeList.Count-1)
             {
                 button_Right.enabled=false;
                 button_Right.image.enabled=false;
@@ -398,7 +399,7 @@ this.text_Return=rect_TextReturn.GetComponent<Text>();
 
         void UpdateThemeDesc()
         {
-            var themeData=ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.CurrentShowTheme();
+            var themeData=UIStoreModel.Instance.CurrentShowTheme();
             var isUnLocked=themeData.IsUnLocked;
             // For a locked theme, the lock text shows and the selection image and confirm button
             // are off.
@@ -414,7 +415,7 @@ this.text_Return=rect_TextReturn.GetComponent<Text>();
 
         void UpdateBossSaying()
         {
-            var themeData=ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.CurrentShowTheme();
+            var themeData=UIStoreModel.Instance.CurrentShowTheme();
 
             // The line is picked at random from the locked or unlocked set, so the same theme can
             // show a different line each time.
@@ -426,7 +427,7 @@ this.text_Return=rect_TextReturn.GetComponent<Text>();
             Singleton<LitFramework.UIManager>.Instance.Close(this.AssetsName, false, true, false, delegate  
            {
                // The store model is unloaded only after the picker has closed.
-               ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.Uninstall();
+               UIStoreModel.Instance.Uninstall();
             });
         }
 
@@ -434,10 +435,10 @@ this.text_Return=rect_TextReturn.GetComponent<Text>();
         {
             // There is no range check here. The index stays in bounds only because the left arrow
             // is disabled at 0.
-            ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.CurrentThemeIndex--;
-            this.loop_.SrollToCell(ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.CurrentThemeIndex, 1000);
+            UIStoreModel.Instance.CurrentThemeIndex--;
+            this.loop_.SrollToCell(UIStoreModel.Instance.CurrentThemeIndex, 1000);
 
-            if (ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.CurrentThemeIndex<=0)
+            if (UIStoreModel.Instance.CurrentThemeIndex<=0)
             {
                 button_Left.enabled=false;
                 button_Left.image.enabled=false;
@@ -451,10 +452,10 @@ this.text_Return=rect_TextReturn.GetComponent<Text>();
         {
             // There is no range check here. The index stays in bounds only because the right arrow
             // is disabled at the last theme.
-            ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.CurrentThemeIndex++;
-            this.loop_.SrollToCell(ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.CurrentThemeIndex, 1000);
+            UIStoreModel.Instance.CurrentThemeIndex++;
+            this.loop_.SrollToCell(UIStoreModel.Instance.CurrentThemeIndex, 1000);
 
-            if (ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.CurrentThemeIndex>=ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.uiStoreThemeList.Count-1)
+            if (UIStoreModel.Instance.CurrentThemeIndex>=UIStoreModel.Instance.uiStoreThemeList.Count-1)
             {
                 button_Right.enabled=false;
                 button_Right.image.enabled=false;
@@ -468,7 +469,7 @@ this.text_Return=rect_TextReturn.GetComponent<Text>();
         {
             // The current theme's data is reset before the main store screen opens, so that screen
             // reads fresh state.
-            ILRBaseModel.Singleton.Singleton<Assets.Scripts.RuntimeScript.HotFixLogic.UI.Models.UIStoreModel>.Instance.ResetCurrentThemeData();
+            UIStoreModel.Instance.ResetCurrentThemeData();
 
             //进入下一个界面
             Singleton<LitFramework.UIManager>.Instance.Show("Prefabs/UI/Canvas_StoreMain");
